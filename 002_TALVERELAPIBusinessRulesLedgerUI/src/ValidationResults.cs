@@ -1,0 +1,13 @@
+namespace TALVEREL.API.BusinessRulesLedger.UIData
+{
+    /// <summary>
+    /// Outcome reported by a validator; Failure rejects the change, Information lets it through but
+    /// marks the row.
+    /// </summary>
+    public enum ValidationResults
+    {
+        Success,
+	    Failure,
+        Information
+    }
+}
