@@ -16,7 +16,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 		#region Constants
 
-		public static readonly char[] TrimChars = {' ','0'};
+		public static readonly char[] TrimChars = {' ','\0'};
 		public static readonly int MaxLockCalls = 5;
 		public static readonly TimeSpan LockWaitingTime = new TimeSpan(0,0,0,0,100);
 
@@ -119,7 +119,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				
 				// The ProgID is built from the table name, so each handled table needs a
 				// registered Datapassage.<TableName> COM class.
-				type = Type.GetTypeFromProgID("Datapassage."+TableName,true);
+				type = GetTypeFromProgID("Datapassage."+TableName);
 				Instance = Activator.CreateInstance(type);
 				Arguments = new object[]{true};
 				odtResult = (ADODB.Recordset)type.InvokeMember("CreateEmptyRecordSet",BindingFlags.InvokeMethod,null,Instance,Arguments);
@@ -129,6 +129,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				
 				Arguments = new object[]{1, nextSeqNumber, odtResult};
 				odtResult = (ADODB.Recordset)type.InvokeMember("GetRecord",BindingFlags.InvokeMethod,null,Instance,Arguments);
+				nextSeqNumber = (int)Arguments[1];
 				
 				if (nextSeqNumber==2) 
 					nextSeqNumber = Int32.Parse(odtResult.Fields[FieldName].Value.ToString());
@@ -155,12 +156,29 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			finally
 			{
 				// Releases the PPSQ COM object whether recovery returns or throws.
-				if (odt != null) 
+				if (odt != null && System.Runtime.InteropServices.Marshal.IsComObject(odt)) 
 				{
 					System.Runtime.InteropServices.Marshal.ReleaseComObject(odt);
 					odt = null;
 				}
 			}
+		}
+		/// <summary>
+		/// The loaded class whose ProgId attribute is ProgID; else the registered COM class, as
+		/// Type.GetTypeFromProgID finds it (which Mono does not implement).
+		/// </summary>
+		public static Type GetTypeFromProgID(string ProgID)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try { types = assembly.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (Type type in types)
+					if (type != null && type.IsClass && Attribute.GetCustomAttribute(type, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute progId && progId.Value == ProgID)
+						return type;
+			}
+			return Type.GetTypeFromProgID(ProgID, true);
 		}
 		public static string BoolToString(bool Boolean)
 		{

@@ -80,7 +80,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 				this.DataSetName = PrimaryTableName;
 
 				// Create an instance of the data passage
-				m_dpType = Type.GetTypeFromProgID(ObjectName, true);
+				m_dpType = Common.GetTypeFromProgID(ObjectName);
 
 				// Instantiate the data passage
 				if (m_objDp == null) 
@@ -682,7 +682,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
                             UpdateTable.Rows.Add(objRow.ItemArray);
                     }
                     // Construct the Data Passage object
-                    tDBObject = Type.GetTypeFromProgID("Datapassage." + TableName, true);
+                    tDBObject = Common.GetTypeFromProgID("Datapassage." + TableName);
 
                     DBObject = Activator.CreateInstance(tDBObject);
 
@@ -740,7 +740,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
                     // Called only after every write returned; if one throws, the changes stay
                     // pending and the COM object is not released.
                     this.Tables[TableName].AcceptChanges();
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(DBObject);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(DBObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(DBObject);
 				}
 			}
             return (Result);
@@ -1012,7 +1013,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
         void IDisposable.Dispose()
         {
             int j;
-            if (m_objDp != null)
+            if (m_objDp != null && System.Runtime.InteropServices.Marshal.IsComObject(m_objDp))
             {
                 do
                 {

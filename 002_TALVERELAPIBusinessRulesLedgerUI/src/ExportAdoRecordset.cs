@@ -49,7 +49,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 					strActiveXType = "Datapassage." + dpTableName;
 					// Passing true makes a missing ProgID throw, which ends in the null return
 					// rather than a null type.
-					typeADO = Type.GetTypeFromProgID(strActiveXType, true);
+					typeADO = Common.GetTypeFromProgID(strActiveXType);
 					objADO = Activator.CreateInstance(typeADO);
 
 					objRecordset = (Recordset)typeADO.InvokeMember("CreateEmptyRecordSet"

@@ -133,6 +133,9 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				base.Columns.Add(this.columnTrigger);
 				this.columnClass = new DataColumn("Class", typeof(string), "");
 				base.Columns.Add(this.columnClass);
+				// Comma-separated method names of the table's validator class, run on Save.
+				base.Columns.Add(new DataColumn("Validators", typeof(string), ""));
+				base.Columns.Add(new DataColumn("Triggers", typeof(string), ""));
 				// One metadata row per table name; PrepareTableMetaData only uses the first match
 				// anyway.
 				this.columnName.Unique = true;

@@ -8,7 +8,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 	/// Result says whether a failed check blocks the change; Errors maps column names to messages
 	/// to show on the row.
 	/// </summary>
-	public class ValidationErrors
+	public partial class ValidationErrors
 	{
 
         private String m_Message;
@@ -30,9 +30,9 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 		{
 			m_Message = Message;
 			m_ColumnName = Column;
-			m_Result = Result;
 			m_Errors = new ValidatableDictionary();
 			m_ValidationState = new ValidatableDictionary();
+			AddValidationError(Message, Column, Result);
 		}
 		
 		public string Message
