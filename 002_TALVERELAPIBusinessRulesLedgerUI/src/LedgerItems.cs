@@ -576,7 +576,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 		}
 
 		/// <summary>
-		///		Represents strongly named DataRow class.
+		///		Represents strongly named DataRow class. A null text column reads as empty.
 		/// </summary>
 		public class PayAdjRow : DataRow
 		{
@@ -662,667 +662,667 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 			public string AccountID
 			{
-				get { return ((string)(this[this.table.columnAccountID])); }
+				get { return ((this[this.table.columnAccountID] as string) ?? string.Empty); }
 				set { this[this.table.columnAccountID] = value; }
 			}
 
 			public string From
 			{
-				get { return ((string)(this[this.table.columnFrom])); }
+				get { return ((this[this.table.columnFrom] as string) ?? string.Empty); }
 				set { this[this.table.columnFrom] = value; }
 			}
 
 			public string FromCarrier
 			{
-				get { return ((string)(this[this.table.columnFromCarrier])); }
+				get { return ((this[this.table.columnFromCarrier] as string) ?? string.Empty); }
 				set { this[this.table.columnFromCarrier] = value; }
 			}
 
 			public string FromCarrierPlan
 			{
-				get { return ((string)(this[this.table.columnFromCarrierPlan])); }
+				get { return ((this[this.table.columnFromCarrierPlan] as string) ?? string.Empty); }
 				set { this[this.table.columnFromCarrierPlan] = value; }
 			}
 
 			public string PaymentCode
 			{
-				get { return ((string)(this[this.table.columnPaymentCode])); }
+				get { return ((this[this.table.columnPaymentCode] as string) ?? string.Empty); }
 				set { this[this.table.columnPaymentCode] = value; }
 			}
 
 			public string By
 			{
-				get { return ((string)(this[this.table.columnBy])); }
+				get { return ((this[this.table.columnBy] as string) ?? string.Empty); }
 				set { this[this.table.columnBy] = value; }
 			}
 
 			public string BankNumber
 			{
-				get { return ((string)(this[this.table.columnBankNumber])); }
+				get { return ((this[this.table.columnBankNumber] as string) ?? string.Empty); }
 				set { this[this.table.columnBankNumber] = value; }
 			}
 
 			public string CheckNumber
 			{
-				get { return ((string)(this[this.table.columnCheckNumber])); }
+				get { return ((this[this.table.columnCheckNumber] as string) ?? string.Empty); }
 				set { this[this.table.columnCheckNumber] = value; }
 			}
 
 			public string CreditCardNumber
 			{
-				get { return ((string)(this[this.table.columnCreditCardNumber])); }
+				get { return ((this[this.table.columnCreditCardNumber] as string) ?? string.Empty); }
 				set { this[this.table.columnCreditCardNumber] = value; }
 			}
 
 			public string CreditCardExpire
 			{
-				get { return ((string)(this[this.table.columnCreditCardExpire])); }
+				get { return ((this[this.table.columnCreditCardExpire] as string) ?? string.Empty); }
 				set { this[this.table.columnCreditCardExpire] = value; }
 			}
 
 			public string Note
 			{
-				get { return ((string)(this[this.table.columnNote])); }
+				get { return ((this[this.table.columnNote] as string) ?? string.Empty); }
 				set { this[this.table.columnNote] = value; }
 			}
 
 			public string PayAdjAmount
 			{
-				get { return ((string)(this[this.table.columnPayAdjAmount])); }
+				get { return ((this[this.table.columnPayAdjAmount] as string) ?? string.Empty); }
 				set { this[this.table.columnPayAdjAmount] = value; }
 			}
 
 			public string Approved
 			{
-				get { return ((string)(this[this.table.columnApproved])); }
+				get { return ((this[this.table.columnApproved] as string) ?? string.Empty); }
 				set { this[this.table.columnApproved] = value; }
 			}
 
 			public string Remainder
 			{
-				get { return ((string)(this[this.table.columnRemainder])); }
+				get { return ((this[this.table.columnRemainder] as string) ?? string.Empty); }
 				set { this[this.table.columnRemainder] = value; }
 			}
 
 			public string Adjustment1
 			{
-				get { return ((string)(this[this.table.columnAdjustment1])); }
+				get { return ((this[this.table.columnAdjustment1] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustment1] = value; }
 			}
 
 			public string AdjustCode1
 			{
-				get { return ((string)(this[this.table.columnAdjustCode1])); }
+				get { return ((this[this.table.columnAdjustCode1] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustCode1] = value; }
 			}
 
 			public string AdjustType1
 			{
-				get { return ((string)(this[this.table.columnAdjustType1])); }
+				get { return ((this[this.table.columnAdjustType1] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustType1] = value; }
 			}
 
 			public string AdjustDesc1
 			{
-				get { return ((string)(this[this.table.columnAdjustDesc1])); }
+				get { return ((this[this.table.columnAdjustDesc1] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustDesc1] = value; }
 			}
 
 			public string AdjustPatPort1
 			{
-				get { return ((string)(this[this.table.columnAdjustPatPort1])); }
+				get { return ((this[this.table.columnAdjustPatPort1] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustPatPort1] = value; }
 			}
 
 			public string Adjustment2
 			{
-				get { return ((string)(this[this.table.columnAdjustment2])); }
+				get { return ((this[this.table.columnAdjustment2] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustment2] = value; }
 			}
 
 			public string AdjustCode2
 			{
-				get { return ((string)(this[this.table.columnAdjustCode2])); }
+				get { return ((this[this.table.columnAdjustCode2] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustCode2] = value; }
 			}
 
 			public string AdjustType2
 			{
-				get { return ((string)(this[this.table.columnAdjustType2])); }
+				get { return ((this[this.table.columnAdjustType2] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustType2] = value; }
 			}
 
 			public string AdjustDesc2
 			{
-				get { return ((string)(this[this.table.columnAdjustDesc2])); }
+				get { return ((this[this.table.columnAdjustDesc2] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustDesc2] = value; }
 			}
 
 			public string AdjustPatPort2
 			{
-				get { return ((string)(this[this.table.columnAdjustPatPort2])); }
+				get { return ((this[this.table.columnAdjustPatPort2] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustPatPort2] = value; }
 			}
 
 			public string Adjustment3
 			{
-				get { return ((string)(this[this.table.columnAdjustment3])); }
+				get { return ((this[this.table.columnAdjustment3] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustment3] = value; }
 			}
 
 			public string AdjustCode3
 			{
-				get { return ((string)(this[this.table.columnAdjustCode3])); }
+				get { return ((this[this.table.columnAdjustCode3] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustCode3] = value; }
 			}
 
 			public string AdjustType3
 			{
-				get { return ((string)(this[this.table.columnAdjustType3])); }
+				get { return ((this[this.table.columnAdjustType3] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustType3] = value; }
 			}
 
 			public string AdjustDesc3
 			{
-				get { return ((string)(this[this.table.columnAdjustDesc3])); }
+				get { return ((this[this.table.columnAdjustDesc3] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustDesc3] = value; }
 			}
 
 			public string AdjustPatPort3
 			{
-				get { return ((string)(this[this.table.columnAdjustPatPort3])); }
+				get { return ((this[this.table.columnAdjustPatPort3] as string) ?? string.Empty); }
 				set { this[this.table.columnAdjustPatPort3] = value; }
 			}
 
 			public string DefaultAdjCode
 			{
-				get { return ((string)(this[this.table.columnDefaultAdjCode])); }
+				get { return ((this[this.table.columnDefaultAdjCode] as string) ?? string.Empty); }
 				set { this[this.table.columnDefaultAdjCode] = value; }
 			}
 
 			public string ProcedureCode
 			{
-				get { return ((string)(this[this.table.columnProcedureCode])); }
+				get { return ((this[this.table.columnProcedureCode] as string) ?? string.Empty); }
 				set { this[this.table.columnProcedureCode] = value; }
 			}
 
 			public string ProcedureDesc
 			{
-				get { return ((string)(this[this.table.columnProcedureDesc])); }
+				get { return ((this[this.table.columnProcedureDesc] as string) ?? string.Empty); }
 				set { this[this.table.columnProcedureDesc] = value; }
 			}
 
 			public string AcctPlanName1
 			{
-				get { return ((string)(this[this.table.columnAcctPlanName1])); }
+				get { return ((this[this.table.columnAcctPlanName1] as string) ?? string.Empty); }
 				set { this[this.table.columnAcctPlanName1] = value; }
 			}
 
 			public string AcctPlanName2
 			{
-				get { return ((string)(this[this.table.columnAcctPlanName2])); }
+				get { return ((this[this.table.columnAcctPlanName2] as string) ?? string.Empty); }
 				set { this[this.table.columnAcctPlanName2] = value; }
 			}
 
 			public string AcctPlanName3
 			{
-				get { return ((string)(this[this.table.columnAcctPlanName3])); }
+				get { return ((this[this.table.columnAcctPlanName3] as string) ?? string.Empty); }
 				set { this[this.table.columnAcctPlanName3] = value; }
 			}
 
 			public string AcctPlanName4
 			{
-				get { return ((string)(this[this.table.columnAcctPlanName4])); }
+				get { return ((this[this.table.columnAcctPlanName4] as string) ?? string.Empty); }
 				set { this[this.table.columnAcctPlanName4] = value; }
 			}
 
 			public string Amount
 			{
-				get { return ((string)(this[this.table.columnAmount])); }
+				get { return ((this[this.table.columnAmount] as string) ?? string.Empty); }
 				set { this[this.table.columnAmount] = value; }
 			}
 
 			public string Applied
 			{
-				get { return ((string)(this[this.table.columnApplied])); }
+				get { return ((this[this.table.columnApplied] as string) ?? string.Empty); }
 				set { this[this.table.columnApplied] = value; }
 			}
 
 			public string ARAmount
 			{
-				get { return ((string)(this[this.table.columnARAmount])); }
+				get { return ((this[this.table.columnARAmount] as string) ?? string.Empty); }
 				set { this[this.table.columnARAmount] = value; }
 			}
 
 			public string ARType
 			{
-				get { return ((string)(this[this.table.columnARType])); }
+				get { return ((this[this.table.columnARType] as string) ?? string.Empty); }
 				set { this[this.table.columnARType] = value; }
 			}
 
 			public string Balance
 			{
-				get { return ((string)(this[this.table.columnBalance])); }
+				get { return ((this[this.table.columnBalance] as string) ?? string.Empty); }
 				set { this[this.table.columnBalance] = value; }
 			}
 
 			public string BeginNewClaim
 			{
-				get { return ((string)(this[this.table.columnBeginNewClaim])); }
+				get { return ((this[this.table.columnBeginNewClaim] as string) ?? string.Empty); }
 				set { this[this.table.columnBeginNewClaim] = value; }
 			}
 
 			public string Case
 			{
-				get { return ((string)(this[this.table.columnCase])); }
+				get { return ((this[this.table.columnCase] as string) ?? string.Empty); }
 				set { this[this.table.columnCase] = value; }
 			}
 
 			public string ChargeAmount
 			{
-				get { return ((string)(this[this.table.columnChargeAmount])); }
+				get { return ((this[this.table.columnChargeAmount] as string) ?? string.Empty); }
 				set { this[this.table.columnChargeAmount] = value; }
 			}
 
 			public string ChargeBal
 			{
-				get { return ((string)(this[this.table.columnChargeBal])); }
+				get { return ((this[this.table.columnChargeBal] as string) ?? string.Empty); }
 				set { this[this.table.columnChargeBal] = value; }
 			}
 
 			public string ChargeBatch
 			{
-				get { return ((string)(this[this.table.columnChargeBatch])); }
+				get { return ((this[this.table.columnChargeBatch] as string) ?? string.Empty); }
 				set { this[this.table.columnChargeBatch] = value; }
 			}
 
 			public string ChargeNote
 			{
-				get { return ((string)(this[this.table.columnChargeNote])); }
+				get { return ((this[this.table.columnChargeNote] as string) ?? string.Empty); }
 				set { this[this.table.columnChargeNote] = value; }
 			}
 
 			public string ChargePaid
 			{
-				get { return ((string)(this[this.table.columnChargePaid])); }
+				get { return ((this[this.table.columnChargePaid] as string) ?? string.Empty); }
 				set { this[this.table.columnChargePaid] = value; }
 			}
 
 			public string COB
 			{
-				get { return ((string)(this[this.table.columnCOB])); }
+				get { return ((this[this.table.columnCOB] as string) ?? string.Empty); }
 				set { this[this.table.columnCOB] = value; }
 			}
 
 			public string CrossOver
 			{
-				get { return ((string)(this[this.table.columnCrossOver])); }
+				get { return ((this[this.table.columnCrossOver] as string) ?? string.Empty); }
 				set { this[this.table.columnCrossOver] = value; }
 			}
 
 			public string DateInsBilled
 			{
-				get { return ((string)(this[this.table.columnDateInsBilled])); }
+				get { return ((this[this.table.columnDateInsBilled] as string) ?? string.Empty); }
 				set { this[this.table.columnDateInsBilled] = value; }
 			}
 
 			public string DatePatBilled
 			{
-				get { return ((string)(this[this.table.columnDatePatBilled])); }
+				get { return ((this[this.table.columnDatePatBilled] as string) ?? string.Empty); }
 				set { this[this.table.columnDatePatBilled] = value; }
 			}
 
 			public string DateStartAging
 			{
-				get { return ((string)(this[this.table.columnDateStartAging])); }
+				get { return ((this[this.table.columnDateStartAging] as string) ?? string.Empty); }
 				set { this[this.table.columnDateStartAging] = value; }
 			}
 
 			public string Diagnosis1
 			{
-				get { return ((string)(this[this.table.columnDiagnosis1])); }
+				get { return ((this[this.table.columnDiagnosis1] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagnosis1] = value; }
 			}
 
 			public string DiagDesc1
 			{
-				get { return ((string)(this[this.table.columnDiagDesc1])); }
+				get { return ((this[this.table.columnDiagDesc1] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagDesc1] = value; }
 			}
 
 			public string Diagnosis2
 			{
-				get { return ((string)(this[this.table.columnDiagnosis2])); }
+				get { return ((this[this.table.columnDiagnosis2] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagnosis2] = value; }
 			}
 
 			public string DiagDesc2
 			{
-				get { return ((string)(this[this.table.columnDiagDesc2])); }
+				get { return ((this[this.table.columnDiagDesc2] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagDesc2] = value; }
 			}
 
 			public string Diagnosis3
 			{
-				get { return ((string)(this[this.table.columnDiagnosis3])); }
+				get { return ((this[this.table.columnDiagnosis3] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagnosis3] = value; }
 			}
 
 			public string DiagDesc3
 			{
-				get { return ((string)(this[this.table.columnDiagDesc3])); }
+				get { return ((this[this.table.columnDiagDesc3] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagDesc3] = value; }
 			}
 
 			public string Diagnosis4
 			{
-				get { return ((string)(this[this.table.columnDiagnosis4])); }
+				get { return ((this[this.table.columnDiagnosis4] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagnosis4] = value; }
 			}
 
 			public string DiagDesc4
 			{
-				get { return ((string)(this[this.table.columnDiagDesc4])); }
+				get { return ((this[this.table.columnDiagDesc4] as string) ?? string.Empty); }
 				set { this[this.table.columnDiagDesc4] = value; }
 			}
 
 			public string Emg
 			{
-				get { return ((string)(this[this.table.columnEmg])); }
+				get { return ((this[this.table.columnEmg] as string) ?? string.Empty); }
 				set { this[this.table.columnEmg] = value; }
 			}
 
 			public string EPSDT
 			{
-				get { return ((string)(this[this.table.columnEPSDT])); }
+				get { return ((this[this.table.columnEPSDT] as string) ?? string.Empty); }
 				set { this[this.table.columnEPSDT] = value; }
 			}
 
 			public string Facility
 			{
-				get { return ((string)(this[this.table.columnFacility])); }
+				get { return ((this[this.table.columnFacility] as string) ?? string.Empty); }
 				set { this[this.table.columnFacility] = value; }
 			}
 
 			public string Flag
 			{
-				get { return ((string)(this[this.table.columnFlag])); }
+				get { return ((this[this.table.columnFlag] as string) ?? string.Empty); }
 				set { this[this.table.columnFlag] = value; }
 			}
 
 			public string FromDate
 			{
-				get { return ((string)(this[this.table.columnFromDate])); }
+				get { return ((this[this.table.columnFromDate] as string) ?? string.Empty); }
 				set { this[this.table.columnFromDate] = value; }
 			}
 
 			public string FromPostDate
 			{
-				get { return ((string)(this[this.table.columnFromPostDate])); }
+				get { return ((this[this.table.columnFromPostDate] as string) ?? string.Empty); }
 				set { this[this.table.columnFromPostDate] = value; }
 			}
 
 			public string FullAmount
 			{
-				get { return ((string)(this[this.table.columnFullAmount])); }
+				get { return ((this[this.table.columnFullAmount] as string) ?? string.Empty); }
 				set { this[this.table.columnFullAmount] = value; }
 			}
 
 			public string GuarantorNum
 			{
-				get { return ((string)(this[this.table.columnGuarantorNum])); }
+				get { return ((this[this.table.columnGuarantorNum] as string) ?? string.Empty); }
 				set { this[this.table.columnGuarantorNum] = value; }
 			}
 
 			public string InsBilled1
 			{
-				get { return ((string)(this[this.table.columnInsBilled1])); }
+				get { return ((this[this.table.columnInsBilled1] as string) ?? string.Empty); }
 				set { this[this.table.columnInsBilled1] = value; }
 			}
 
 			public string InsBilled2
 			{
-				get { return ((string)(this[this.table.columnInsBilled2])); }
+				get { return ((this[this.table.columnInsBilled2] as string) ?? string.Empty); }
 				set { this[this.table.columnInsBilled2] = value; }
 			}
 
 			public string InsBilled3
 			{
-				get { return ((string)(this[this.table.columnInsBilled3])); }
+				get { return ((this[this.table.columnInsBilled3] as string) ?? string.Empty); }
 				set { this[this.table.columnInsBilled3] = value; }
 			}
 
 			public string InsBilled4
 			{
-				get { return ((string)(this[this.table.columnInsBilled4])); }
+				get { return ((this[this.table.columnInsBilled4] as string) ?? string.Empty); }
 				set { this[this.table.columnInsBilled4] = value; }
 			}
 
 			public string InsId1
 			{
-				get { return ((string)(this[this.table.columnInsId1])); }
+				get { return ((this[this.table.columnInsId1] as string) ?? string.Empty); }
 				set { this[this.table.columnInsId1] = value; }
 			}
 
 			public string InsId2
 			{
-				get { return ((string)(this[this.table.columnInsId2])); }
+				get { return ((this[this.table.columnInsId2] as string) ?? string.Empty); }
 				set { this[this.table.columnInsId2] = value; }
 			}
 
 			public string InsId3
 			{
-				get { return ((string)(this[this.table.columnInsId3])); }
+				get { return ((this[this.table.columnInsId3] as string) ?? string.Empty); }
 				set { this[this.table.columnInsId3] = value; }
 			}
 
 			public string InsId4
 			{
-				get { return ((string)(this[this.table.columnInsId4])); }
+				get { return ((this[this.table.columnInsId4] as string) ?? string.Empty); }
 				set { this[this.table.columnInsId4] = value; }
 			}
 
 			public string InsAdj
 			{
-				get { return ((string)(this[this.table.columnInsAdj])); }
+				get { return ((this[this.table.columnInsAdj] as string) ?? string.Empty); }
 				set { this[this.table.columnInsAdj] = value; }
 			}
 
 			public string InsPaid
 			{
-				get { return ((string)(this[this.table.columnInsPaid])); }
+				get { return ((this[this.table.columnInsPaid] as string) ?? string.Empty); }
 				set { this[this.table.columnInsPaid] = value; }
 			}
 
 			public string PatAdj
 			{
-				get { return ((string)(this[this.table.columnPatAdj])); }
+				get { return ((this[this.table.columnPatAdj] as string) ?? string.Empty); }
 				set { this[this.table.columnPatAdj] = value; }
 			}
 
 			public string PatPaid
 			{
-				get { return ((string)(this[this.table.columnPatPaid])); }
+				get { return ((this[this.table.columnPatPaid] as string) ?? string.Empty); }
 				set { this[this.table.columnPatPaid] = value; }
 			}
 
 			public string InsurancePortion
 			{
-				get { return ((string)(this[this.table.columnInsurancePortion])); }
+				get { return ((this[this.table.columnInsurancePortion] as string) ?? string.Empty); }
 				set { this[this.table.columnInsurancePortion] = value; }
 			}
 
 			public string LedgerCode
 			{
-				get { return ((string)(this[this.table.columnLedgerCode])); }
+				get { return ((this[this.table.columnLedgerCode] as string) ?? string.Empty); }
 				set { this[this.table.columnLedgerCode] = value; }
 			}
 
 			public string Modifier1
 			{
-				get { return ((string)(this[this.table.columnModifier1])); }
+				get { return ((this[this.table.columnModifier1] as string) ?? string.Empty); }
 				set { this[this.table.columnModifier1] = value; }
 			}
 
 			public string Modifier2
 			{
-				get { return ((string)(this[this.table.columnModifier2])); }
+				get { return ((this[this.table.columnModifier2] as string) ?? string.Empty); }
 				set { this[this.table.columnModifier2] = value; }
 			}
 
 			public string Modifier3
 			{
-				get { return ((string)(this[this.table.columnModifier3])); }
+				get { return ((this[this.table.columnModifier3] as string) ?? string.Empty); }
 				set { this[this.table.columnModifier3] = value; }
 			}
 
 			public string Modifier4
 			{
-				get { return ((string)(this[this.table.columnModifier4])); }
+				get { return ((this[this.table.columnModifier4] as string) ?? string.Empty); }
 				set { this[this.table.columnModifier4] = value; }
 			}
 
 			public string P1234
 			{
-				get { return ((string)(this[this.table.columnP1234])); }
+				get { return ((this[this.table.columnP1234] as string) ?? string.Empty); }
 				set { this[this.table.columnP1234] = value; }
 			}
 
 			public string PatientName
 			{
-				get { return ((string)(this[this.table.columnPatientName])); }
+				get { return ((this[this.table.columnPatientName] as string) ?? string.Empty); }
 				set { this[this.table.columnPatientName] = value; }
 			}
 
 			public string PatientPayment
 			{
-				get { return ((string)(this[this.table.columnPatientPayment])); }
+				get { return ((this[this.table.columnPatientPayment] as string) ?? string.Empty); }
 				set { this[this.table.columnPatientPayment] = value; }
 			}
 
 			public string PatientPortion
 			{
-				get { return ((string)(this[this.table.columnPatientPortion])); }
+				get { return ((this[this.table.columnPatientPortion] as string) ?? string.Empty); }
 				set { this[this.table.columnPatientPortion] = value; }
 			}
 
 			public string PatientPortionBal
 			{
-				get { return ((string)(this[this.table.columnPatientPortionBal])); }
+				get { return ((this[this.table.columnPatientPortionBal] as string) ?? string.Empty); }
 				set { this[this.table.columnPatientPortionBal] = value; }
 			}
 
 			public string PatientStatement
 			{
-				get { return ((string)(this[this.table.columnPatientStatement])); }
+				get { return ((this[this.table.columnPatientStatement] as string) ?? string.Empty); }
 				set { this[this.table.columnPatientStatement] = value; }
 			}
 
 			public string PlaceOfService
 			{
-				get { return ((string)(this[this.table.columnPlaceOfService])); }
+				get { return ((this[this.table.columnPlaceOfService] as string) ?? string.Empty); }
 				set { this[this.table.columnPlaceOfService] = value; }
 			}
 
 			public string PostDate
 			{
-				get { return ((string)(this[this.table.columnPostDate])); }
+				get { return ((this[this.table.columnPostDate] as string) ?? string.Empty); }
 				set { this[this.table.columnPostDate] = value; }
 			}
 
 			public string Practice
 			{
-				get { return ((string)(this[this.table.columnPractice])); }
+				get { return ((this[this.table.columnPractice] as string) ?? string.Empty); }
 				set { this[this.table.columnPractice] = value; }
 			}
 
 			public string ProcIns
 			{
-				get { return ((string)(this[this.table.columnProcIns])); }
+				get { return ((this[this.table.columnProcIns] as string) ?? string.Empty); }
 				set { this[this.table.columnProcIns] = value; }
 			}
 
 			public string ProcPay
 			{
-				get { return ((string)(this[this.table.columnProcPay])); }
+				get { return ((this[this.table.columnProcPay] as string) ?? string.Empty); }
 				set { this[this.table.columnProcPay] = value; }
 			}
 
 			public string Provider
 			{
-				get { return ((string)(this[this.table.columnProvider])); }
+				get { return ((this[this.table.columnProvider] as string) ?? string.Empty); }
 				set { this[this.table.columnProvider] = value; }
 			}
 
 			public string ProvSpecialty
 			{
-				get { return ((string)(this[this.table.columnProvSpecialty])); }
+				get { return ((this[this.table.columnProvSpecialty] as string) ?? string.Empty); }
 				set { this[this.table.columnProvSpecialty] = value; }
 			}
 
 			public string PrintInsNote
 			{
-				get { return ((string)(this[this.table.columnPrintInsNote])); }
+				get { return ((this[this.table.columnPrintInsNote] as string) ?? string.Empty); }
 				set { this[this.table.columnPrintInsNote] = value; }
 			}
 
 			public string PrintStmtNote
 			{
-				get { return ((string)(this[this.table.columnPrintStmtNote])); }
+				get { return ((this[this.table.columnPrintStmtNote] as string) ?? string.Empty); }
 				set { this[this.table.columnPrintStmtNote] = value; }
 			}
 
 			public string ReferringSource
 			{
-				get { return ((string)(this[this.table.columnReferringSource])); }
+				get { return ((this[this.table.columnReferringSource] as string) ?? string.Empty); }
 				set { this[this.table.columnReferringSource] = value; }
 			}
 
 			public string RelPlan1
 			{
-				get { return ((string)(this[this.table.columnRelPlan1])); }
+				get { return ((this[this.table.columnRelPlan1] as string) ?? string.Empty); }
 				set { this[this.table.columnRelPlan1] = value; }
 			}
 
 			public string RelPlan2
 			{
-				get { return ((string)(this[this.table.columnRelPlan2])); }
+				get { return ((this[this.table.columnRelPlan2] as string) ?? string.Empty); }
 				set { this[this.table.columnRelPlan2] = value; }
 			}
 
 			public string RelPlan3
 			{
-				get { return ((string)(this[this.table.columnRelPlan3])); }
+				get { return ((this[this.table.columnRelPlan3] as string) ?? string.Empty); }
 				set { this[this.table.columnRelPlan3] = value; }
 			}
 
 			public string RelPlan4
 			{
-				get { return ((string)(this[this.table.columnRelPlan4])); }
+				get { return ((this[this.table.columnRelPlan4] as string) ?? string.Empty); }
 				set { this[this.table.columnRelPlan4] = value; }
 			}
 
 			public string ServiceDate
 			{
-				get { return ((string)(this[this.table.columnServiceDate])); }
+				get { return ((this[this.table.columnServiceDate] as string) ?? string.Empty); }
 				set { this[this.table.columnServiceDate] = value; }
 			}
 
 			public string ToDate
 			{
-				get { return ((string)(this[this.table.columnToDate])); }
+				get { return ((this[this.table.columnToDate] as string) ?? string.Empty); }
 				set { this[this.table.columnToDate] = value; }
 			}
 
 			public string TrackAmount
 			{
-				get { return ((string)(this[this.table.columnTrackAmount])); }
+				get { return ((this[this.table.columnTrackAmount] as string) ?? string.Empty); }
 				set { this[this.table.columnTrackAmount] = value; }
 			}
 
 			public string TrackFlag
 			{
-				get { return ((string)(this[this.table.columnTrackFlag])); }
+				get { return ((this[this.table.columnTrackFlag] as string) ?? string.Empty); }
 				set { this[this.table.columnTrackFlag] = value; }
 			}
 
