@@ -176,7 +176,7 @@ namespace TALVEREL.Unmanaged.Prototypes
             c.N_Chrg_Seq = (int)row["N_Chrg_Seq"];
             c.PTID = (int)row["PTID"];
             c.GTID = (int)row["GTID"];
-            c.OPID = Convert.ToInt32(row["OPID"] as int? ?? 0);
+            c.OPID = row["OPID"] as int? ?? 0;
             c.N_Encounter = row["N_Encounter"] as int? ?? 0;
             c.D_Start_PatAging = row["D_Start_PatAging"] as int? ?? 0;
             c.Chrg_Units = row["Chrg_Units"] as short? ?? 0;
