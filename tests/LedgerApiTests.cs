@@ -38,6 +38,12 @@ namespace TALVEREL.Tests
                 Assert.Equal(("BAD", 0), (acct, claim));
                 LedgerAPI.ParseAcctClaimID("AB-$$", ref acct, ref claim, "-");
                 Assert.Equal(("AB-$$", 0), (acct, claim));
+                LedgerAPI.ParseAcctClaimID("KOV100-2E1", ref acct, ref claim, "-");
+                Assert.Equal(("KOV100", 3097), (acct, claim));
+                LedgerAPI.ParseAcctClaimID("KOV100-ZZZZZZZ", ref acct, ref claim, "-");
+                Assert.Equal(("KOV100-ZZZZZZZ", 0), (acct, claim));
+                LedgerAPI.ParseAcctClaimID("SMITH1ZZZZZZ", ref acct, ref claim, "-");
+                Assert.Equal(("SMITH1ZZZZZZ", 0), (acct, claim));
             }
         }
 

@@ -65,12 +65,12 @@ namespace TALVEREL.CommonProcs
 	public class StringContents
 	{
 		/// <summary>
-		/// True when double.Parse reads the text as a number.
+		/// True when double.Parse reads the text as a number written without an exponent.
 		/// </summary>
 		public static bool IsNumeric(string Text)
 		{
 			double value;
-			return double.TryParse(Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out value);
+			return double.TryParse(Text, (NumberStyles.Float & ~NumberStyles.AllowExponent) | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out value);
 		}
 
 		public static bool IsPositiveNumber(string Text)
@@ -104,9 +104,9 @@ namespace TALVEREL.CommonProcs
 			foreach (char c in Text.ToUpperInvariant())
 			{
 				int digit = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ".IndexOf(c);
-				if (digit == -1)
+				if (digit == -1 || m_value > (int.MaxValue - digit) / 36)
 					throw new InvalidBase36NumberException(Text);
-				m_value = checked(m_value * 36 + digit);
+				m_value = m_value * 36 + digit;
 			}
 		}
 
