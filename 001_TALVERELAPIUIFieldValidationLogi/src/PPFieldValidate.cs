@@ -153,7 +153,7 @@ namespace TALVEREL.API.UIFieldValidationLogic
             {
                 // Errors are shown to the user and the default "N" is returned; nothing is thrown
                 // to the caller.
-                MessageBox.Show("GetMask Exception", exp.Message);
+                MessageBox.Show(exp.Message, "GetMask Exception");
             }
             return (isRequired);
         }
@@ -239,7 +239,7 @@ namespace TALVEREL.API.UIFieldValidationLogic
             }
             catch (System.Exception exp)
             {
-                MessageBox.Show("GetMask Exception", exp.Message);
+                MessageBox.Show(exp.Message, "GetMask Exception");
             }
             return (isRequired);
         }
@@ -303,7 +303,7 @@ namespace TALVEREL.API.UIFieldValidationLogic
             }
             catch (System.Exception exp)
             {
-                MessageBox.Show("GetMask Exception", exp.Message);
+                MessageBox.Show(exp.Message, "GetMask Exception");
             }
             return (isRequired);
         }
@@ -367,7 +367,7 @@ namespace TALVEREL.API.UIFieldValidationLogic
             }
             catch (System.Exception exp)
             {
-                MessageBox.Show("GetMask Exception", exp.Message);
+                MessageBox.Show(exp.Message, "GetMask Exception");
             }
             return (mask);
         }

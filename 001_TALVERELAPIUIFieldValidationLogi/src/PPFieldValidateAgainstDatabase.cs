@@ -51,7 +51,7 @@ namespace TALVEREL.API.UIFieldValidationLogic
 			catch (System.Exception exp)
 			{
 				// Exceptions from any type end up here and are returned as false.
-				MessageBox.Show("GetMissingRequiredFieldCount Exception", exp.Message);
+				MessageBox.Show(exp.Message, "GetMissingRequiredFieldCount Exception");
 				isOperationSuccessful = false;
 			}
 			return isOperationSuccessful;
