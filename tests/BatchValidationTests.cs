@@ -62,6 +62,7 @@ namespace TALVEREL.Tests
                 BatchSession.Enter(row, "CreditCardExpire", "12/20300");
                 Assert.Equal(new[] { "Maximum allowable length for Credit Card Expiration is 7 characters." }, session.Errors);
                 Assert.Equal(ValidationResults.Failure, Assert.Single(session.Results));
+                Assert.Equal("12/2030", row.CreditCardExpire);
                 Assert.Empty(session.RowsetErrors);
             }
         }

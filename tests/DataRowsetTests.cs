@@ -1,4 +1,8 @@
+using System;
 using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using TALVEREL.API.BusinessRulesLedger.UIData;
 using TALVEREL.API.Exception;
 using Xunit;
@@ -56,6 +60,7 @@ namespace TALVEREL.Tests
                 int status = 0;
                 // No record 25: the nearest one before it is read.
                 Assert.True(rs.GetRecord(1, ref status, search));
+                Assert.Equal(2, status);
                 Assert.Equal(20, rs.Tables["MRPA"].Rows[0]["PTID"]);
                 Assert.True(rs.GetNextRecord(1));
                 Assert.True(rs.GetNextRecord(1));
@@ -65,6 +70,7 @@ namespace TALVEREL.Tests
 
                 search.Rows[0]["PTID"] = 5;
                 Assert.False(new DataRowset("MRPA").GetRecord(1, ref status, search));
+                Assert.Equal(0, status);
             }
         }
 
@@ -105,6 +111,10 @@ namespace TALVEREL.Tests
                 DataRowset rs = new DataRowset("MRPA");
                 ValidationErrors reported = null;
                 rs.ValidationError += (sender, e) => reported = e;
+                rs.GetRecordsByKey(1, new object[] { 10 }, 1, ReadDirection.Forward);
+                rs.Tables["MRPA"].Rows[0]["Pat_Last_name"] = "Changed";
+                Assert.Equal("Name10", rs.Tables["MRPA"].Rows[0]["Pat_Last_name"]);
+                Assert.Equal("Pat_Last_name", reported.Errors.Keys.Cast<object>().Single());
                 rs.AddRow()["PTID"] = 60;
                 rs.Save("MRPA");
                 Assert.Equal(ValidationResults.Failure, reported.Result);
@@ -113,6 +123,35 @@ namespace TALVEREL.Tests
                 DataRowset check = new DataRowset("MRPA");
                 check.GetRecordsByKey(1, new object[] { 60 }, 1, ReadDirection.Forward);
                 Assert.Equal(0, check.Count);
+            }
+        }
+
+        [Fact]
+        public void FailuresReachTheCallerAndLeaveTheDataPassageFree()
+        {
+            using (TestServer server = ServerWithPatients())
+            {
+                DataRowset rs = new DataRowset("MRPA");
+                rs.Mode = DataRowsetModes.Edit;
+                DataTable search = rs.GetWildCardRow();
+                search.Rows[0]["PTID"] = 10;
+                int status = 0;
+                rs.GetRecord(1, ref status, search);
+                rs.Tables["MRPA"].Rows[0]["Pat_Last_name"] = "Changed";
+
+                Environment.SetEnvironmentVariable("TALVEREL_SERVER_DIR", Path.Combine(server.Dir, "gone"));
+                Assert.ThrowsAny<Exception>(() => new DataRowset("MRPA"));
+                Assert.ThrowsAny<Exception>(() => rs.GetRecordsByKey(1, new object[] { 10 }, 1, ReadDirection.Forward));
+                Assert.ThrowsAny<Exception>(() => rs.GetRecord(1, ref status, search));
+                Assert.ThrowsAny<Exception>(() => rs.GetNextRecord(1));
+                Assert.ThrowsAny<Exception>(() => rs.GetPrevRecord(1));
+                Assert.ThrowsAny<Exception>(() => rs.Save("MRPA"));
+                Environment.SetEnvironmentVariable("TALVEREL_SERVER_DIR", server.Dir);
+
+                // Another thread gets through to the data passage, and the edit is still pending.
+                Task<bool> save = Task.Run(() => rs.Save("MRPA"));
+                Assert.True(save.Wait(5000) && save.Result);
+                Assert.Equal("Changed", LedgerData.Query("SELECT Pat_Last_name FROM MRPA WHERE PTID = 10").Rows[0][0]);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Data;
 using TALVEREL.API.BusinessRulesLedger.UIData;
+using TALVEREL.API.Exception;
 using Xunit;
 
 namespace TALVEREL.Tests
@@ -107,7 +108,7 @@ namespace TALVEREL.Tests
                 Assert.Equal((0, "ACCT1", "30", "CHK", "DR9", "MAIN", "U", 3), (added.ReferenceNumber, added.AccountID, added.PayAdjAmount,
                     added.PaymentCode, added.Provider, added.Practice, added.PatientStatement, added.Operator));
                 DataRow detail = batch.Tables["ARBADT"].Rows[0];
-                Assert.Equal((1, 1, 0, "NC", "N"), ((int)detail["Uid_Batch_Header"], (int)detail["Detail_Sequence"], (int)detail["N_Chrg"],
+                Assert.Equal((1, 1, 0, "NP", "N"), ((int)detail["Uid_Batch_Header"], (int)detail["Detail_Sequence"], (int)detail["N_Chrg"],
                     (string)detail["Action_Type"], (string)detail["Action_Status"]));
 
                 LedgerAPI.ClearPayAdjRow(added);
@@ -172,7 +173,12 @@ namespace TALVEREL.Tests
                 s.Sql("INSERT INTO ARBAHD (Uid_Batch_Header) VALUES (41)");
                 Assert.Equal(42, Common.IncrementPPSQ("ARBAHD", "Uid_Batch_Header"));
                 Assert.Equal(43, Common.IncrementPPSQ("ARBAHD", "Uid_Batch_Header"));
-                Assert.Equal(-99, Common.IncrementPPSQ("MRPA", "PTID"));
+                Assert.Throws<PPError>(() => Common.IncrementPPSQ("MRPA", "PTID"));
+
+                // A recovery that fails after locking the sequence record still unlocks it.
+                Assert.ThrowsAny<System.Exception>(() => Common.RecoverPPSQRecord("ARBAHD", "No_Such_Field"));
+                Assert.True(Common.RecoverPPSQRecord("ARBAHD", "Uid_Batch_Header"));
+                Assert.Equal(42, Common.IncrementPPSQ("ARBAHD", "Uid_Batch_Header"));
             }
         }
     }

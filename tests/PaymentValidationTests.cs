@@ -1,3 +1,4 @@
+using System.Data;
 using System.Linq;
 using TALVEREL.API.BusinessRulesLedger.UIData;
 using Xunit;
@@ -157,6 +158,49 @@ namespace TALVEREL.Tests
                 MetaDataSummary account = session.Batch.GetMetaDataSummary("ARBAHD").Fields.Single(f => f.Name == "Acct_ID");
                 Assert.Equal(("Account ID", TriState.True), (account.FriendlyName, account.Required));
                 Assert.Null(session.Batch.GetMetaDataSummary("ARBADT").Fields);
+
+                // With no mode metadata loaded, the edit mode's fields still make the summary.
+                DataRowset suppressed = LedgerData.Batch(new TestApplication(), DataRowsetModes.Suppress);
+                Assert.Contains(suppressed.GetMetaDataSummary("PayAdj").Fields, f => f.Name == "PayAdjAmount");
+            }
+        }
+
+        [Fact]
+        public void MetaDataSurvivesRemovalsAndTablesWithoutFields()
+        {
+            MetaData edit = new MetaData();
+            edit.ReadXml(typeof(DataRowset).Assembly.GetManifestResourceStream("TALVEREL.API.BusinessRulesLedger.UIData.MetaDataXml.EditModeMetaData.xml"));
+            edit.dbTables.Rows.Add("Empty");
+            MetaDataTableSummary summary = new MetaDataTableSummary();
+            new Validator().GetMetaDataTableSummary("Empty", edit, new MetaData(), summary);
+            Assert.Empty(summary.Fields);
+
+            edit.Relations.RemoveAt(0);
+            edit.Tables.Remove("dbFields");
+            Assert.Equal(3, edit.dbTables.Rows.Count);
+            edit.Tables.Remove(edit.dbTables);
+            Assert.Empty(edit.dbTables.Rows);
+        }
+
+        [Fact]
+        public void EachAdjustmentIsCheckedAgainstTheOthersOnly()
+        {
+            using (LedgerData.Seed())
+            {
+                DataRowset batch = LedgerData.Batch(new TestApplication(), DataRowsetModes.Suppress);
+                LedgerItems.PayAdjRow row = LedgerData.LoadCharges(batch, 5, "PATIENT")[0];
+                row.PatientPortion = "25";
+                foreach (int slot in new[] { 1, 2 })
+                {
+                    row["Adjustment" + slot] = "10";
+                    row["AdjustType" + slot] = "C";
+                    row["AdjustPatPort" + slot] = "Y";
+                }
+                // A change outside the slots checks all three, each against the other two.
+                ValidationErrors errors = new ValidationErrors();
+                DataColumnChangeEventArgs args = new DataColumnChangeEventArgs(row, row.Table.Columns["PatientPortion"], "25");
+                Assert.True(new PaymentValidator().Validate_AdjustmentAmount(batch, args, errors));
+                Assert.Empty(errors.Errors);
             }
         }
     }

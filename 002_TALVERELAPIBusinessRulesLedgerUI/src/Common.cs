@@ -23,7 +23,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 		public static readonly string ActionNewCharge = "NC";
 		public static readonly string ActionEditValue = "EV";
 		public static readonly string ActionNewNote = "NN";
-		public static readonly string ActionNewPayment = "NC";
+		public static readonly string ActionNewPayment = "NP";
 
 		public static readonly string ActionStatusNew = "N";
 		public static readonly string ActionStatusSaved = "S";
@@ -35,8 +35,8 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 		/// <summary>
 		/// Returns the next sequence number for TableName. If the call fails or yields -99, the
-		/// sequence record is rebuilt once and the call retried. Any exception is caught, and the
-		/// current lSeq is returned, 0 if none was issued.
+		/// sequence record is rebuilt once and the call retried; if that fails too, or recovery
+		/// fails or throws, a PPError is thrown instead of a number.
 		/// </summary>
 		public static int IncrementPPSQ(string TableName, string FieldName)
 		{
@@ -51,9 +51,9 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 					if (RecoverPPSQRecord(TableName,FieldName))
 					{
 						lErrorCode = PPUtilities.MB_IncrementPPSQ(TableName,ref lSeq, ref udtError);
-						if (lErrorCode!=0 || lSeq==-99)
-							throw new PPError("Unable to Increment PPSQ Record for table: " + TableName, 0, "TALVEREL.API.BusinessRulesLedger.UIData.Common", "IncrementPPSQ", "");
 					}
+					if (lErrorCode!=0 || lSeq==-99)
+						throw new PPError("Unable to Increment PPSQ Record for table: " + TableName, 0, "TALVEREL.API.BusinessRulesLedger.UIData.Common", "IncrementPPSQ", "");
 					return lSeq;
 				}
 				return lSeq;
@@ -61,7 +61,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			catch(System.Exception excep)
 			{
 				string stExcep = excep.Message;
-				return lSeq;
+				throw;
 			}
 		}
 		/// <summary>
@@ -71,7 +71,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 		public static bool RecoverPPSQRecord(string TableName, string FieldName)
 		{
 			tvbPerror udtError = new tvbPerror();
-			int tableWAM;
+			int tableWAM = 0;
 			int lockCalls = 0;
 			DATAPASSAGELib.PPSQ odt = null;
 			ADODB.Recordset odtRS;
@@ -81,7 +81,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			ADODB.Recordset odtResult;
 			object[] Arguments;
 			bool isNewRecord=false;
-			int response;
+			int response = 1;
 			int nextSeqNumber = 0;
 			
 			try
@@ -140,10 +140,6 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				{
 					odtRS.Fields["Seq_Value"].Value = nextSeqNumber;
 					odt.UpdateRecords(1,ref nextSeqNumber,ref odtRS);
-					
-					// Unlock runs only on the update path, which is the only path that took the
-					// lock.
-					TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Unlock(tableWAM,"",0,0,0,ref udtError);
 					return true;
 				}
 
@@ -155,6 +151,11 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			}
 			finally
 			{
+				// Unlock runs only on the update path, which is the only path that took the lock,
+				// whether recovery returns or throws.
+				if (isNewRecord && response != 1)
+					TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Unlock(tableWAM,"",0,0,0,ref udtError);
+
 				// Releases the PPSQ COM object whether recovery returns or throws.
 				if (odt != null && System.Runtime.InteropServices.Marshal.IsComObject(odt)) 
 				{

@@ -42,6 +42,9 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
         // Current position indictors
         protected Int32 m_iCurrentRow;
 
+        // The value the changing column held, kept by ColumnChanging for ColumnChanged to put back.
+        private object m_previousValue;
+
         /// <summary>
         /// Serialises calls into the data passage objects; every WaitOne is paired with a
         /// ReleaseMutex right after the call.
@@ -64,8 +67,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
         {
         }
         /// <summary>
-        /// Any failure here is written to the console and swallowed, so the object can come back
-        /// without a data passage, a table or metadata.
+        /// Any failure here is written to the console and thrown on to the caller.
         /// </summary>
         public DataRowset(string PrimaryTableName, bool bSetPreemptiveReleaseStrongRef) 
 		{
@@ -117,6 +119,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 			catch (System.Exception e)
 			{
 				System.Console.Write(e.ToString());
+				throw;
 			}
 			finally
 			{
@@ -186,6 +189,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 
                 // Removing first keeps the handler attached once even though this method runs
                 // again for existing tables.
+                this.Tables[i].ColumnChanging -= new DataColumnChangeEventHandler(DataRowset_ColumnChanging);
+                this.Tables[i].ColumnChanging += new DataColumnChangeEventHandler(DataRowset_ColumnChanging);
                 this.Tables[i].ColumnChanged -= new DataColumnChangeEventHandler(DataRowset_ColumnChanged);
                 this.Tables[i].ColumnChanged += new DataColumnChangeEventHandler(DataRowset_ColumnChanged);
 
@@ -233,9 +238,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
         private void LoadMetaDataFromRes(string XmlResName, MetaData objMetaData)
         {
 	        System.Reflection.Assembly Ass = System.Reflection.Assembly.GetExecutingAssembly();
-	        Stream metaDataStream = Ass.GetManifestResourceStream(XmlResName);
-
-            objMetaData.ReadXml(metaDataStream);
+	        using (Stream metaDataStream = Ass.GetManifestResourceStream(XmlResName))
+                objMetaData.ReadXml(metaDataStream);
         }
         /// <summary>
         /// Looks only in this assembly and returns null when the name is not found.
@@ -355,8 +359,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
             return WildCardTable;
         }
         /// <summary>
-        /// posStatus is passed by value inside Parms, so the caller's variable is never updated by
-        /// the COM call.
+        /// posStatus is passed inside Parms; the status the COM call writes there is copied back
+        /// to the caller's variable.
         /// </summary>
         public bool GetRecord(int KeyNumber, ref int posStatus, System.Data.DataTable SearchByRow)
         {
@@ -377,8 +381,12 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
             
             // Read a row from the DPO
             m_mut.WaitOne();
-            resultSet = (Recordset)m_dpType.InvokeMember("GetRecord",BindingFlags.InvokeMethod,null,m_objDp,Parms);
-            m_mut.ReleaseMutex();
+            try
+            {
+                resultSet = (Recordset)m_dpType.InvokeMember("GetRecord",BindingFlags.InvokeMethod,null,m_objDp,Parms);
+                posStatus = (int)Parms[1];
+            }
+            finally { m_mut.ReleaseMutex(); }
             // Exactly one row counts as success; zero rows or several leave the data set
             // untouched.
             if (resultSet.RecordCount == 1) 
@@ -410,9 +418,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
             m_mut.WaitOne();
 
             // Read a row from the DPO
-            resultSet = (Recordset)m_dpType.InvokeMember("GetPrevRecord",BindingFlags.InvokeMethod,null,m_objDp,Parms);
-
-            m_mut.ReleaseMutex();
+            try { resultSet = (Recordset)m_dpType.InvokeMember("GetPrevRecord",BindingFlags.InvokeMethod,null,m_objDp,Parms); }
+            finally { m_mut.ReleaseMutex(); }
             if (resultSet.RecordCount == 1) 
             {
                 bGotRow = true;
@@ -440,8 +447,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
             m_mut.WaitOne();
 
             // Read a row from the DPO
-            resultSet = (Recordset)m_dpType.InvokeMember("GetNextRecord",BindingFlags.InvokeMethod,null,m_objDp,Parms);
-            m_mut.ReleaseMutex();
+            try { resultSet = (Recordset)m_dpType.InvokeMember("GetNextRecord",BindingFlags.InvokeMethod,null,m_objDp,Parms); }
+            finally { m_mut.ReleaseMutex(); }
 
             if (resultSet.RecordCount == 1) 
             {
@@ -499,8 +506,8 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 
                 // Read the records from the DPO
                 m_mut.WaitOne();
-                ADOResultSet = (Recordset)m_dpType.InvokeMember(MethodName, BindingFlags.InvokeMethod, null, m_objDp, Parms);
-                m_mut.ReleaseMutex();
+                try { ADOResultSet = (Recordset)m_dpType.InvokeMember(MethodName, BindingFlags.InvokeMethod, null, m_objDp, Parms); }
+                finally { m_mut.ReleaseMutex(); }
 
 
                 if (ADOResultSet != null) {
@@ -515,8 +522,9 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
             }
             catch (System.Exception e) 
             {
-                // Errors are only written to the console; the caller sees just a false result.
+                // Errors are written to the console and thrown on to the caller.
                 System.Console.Write(e.ToString());
+                throw;
             }
             finally
             {
@@ -693,55 +701,61 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
                             tDBObject.InvokeMember("SetPreemptiveReleaseState",BindingFlags.InvokeMethod,null,DBObject,Parms);
                         }
                     }
-                    // Construct the deletes array
-                    if (DeleteTable != null && DeleteTable.Rows.Count > 0)
+                    try
                     {
-                        // Deleted rows only have original values, so the Original version is
-                        // exported.
-                        rs = ExportAdoRecordset.Create(DeleteTable, DataRowVersion.Original, "");
-                        if (rs != null)
+                        // Construct the deletes array
+                        if (DeleteTable != null && DeleteTable.Rows.Count > 0)
                         {
-                            // Deletes go first, so an insert that reuses a deleted key does not
-                            // clash with the old row.
-                            Parms = new object[] { rs };
-                            m_mut.WaitOne();
-                            tDBObject.InvokeMember("DeleteRecords",BindingFlags.InvokeMethod,null,DBObject,Parms);
-                            m_mut.ReleaseMutex();
+                            // Deleted rows only have original values, so the Original version is
+                            // exported.
+                            rs = ExportAdoRecordset.Create(DeleteTable, DataRowVersion.Original, "");
+                            if (rs != null)
+                            {
+                                // Deletes go first, so an insert that reuses a deleted key does not
+                                // clash with the old row.
+                                Parms = new object[] { rs };
+                                m_mut.WaitOne();
+                                try { tDBObject.InvokeMember("DeleteRecords",BindingFlags.InvokeMethod,null,DBObject,Parms); }
+                                finally { m_mut.ReleaseMutex(); }
+                            }
                         }
-                    }
 
-                    // Construct the inserts array
-                    if (InsertTable.Rows.Count > 0)
-                    {
-                        rs = ExportAdoRecordset.Create(InsertTable, DataRowVersion.Current, "");
-                        if (rs != null)
+                        // Construct the inserts array
+                        if (InsertTable.Rows.Count > 0)
                         {
-                            Parms = new object[] { rs };
-                            m_mut.WaitOne();
-                            tDBObject.InvokeMember("PutRecords",BindingFlags.InvokeMethod,null,DBObject,Parms);
-                            m_mut.ReleaseMutex();
+                            rs = ExportAdoRecordset.Create(InsertTable, DataRowVersion.Current, "");
+                            if (rs != null)
+                            {
+                                Parms = new object[] { rs };
+                                m_mut.WaitOne();
+                                try { tDBObject.InvokeMember("PutRecords",BindingFlags.InvokeMethod,null,DBObject,Parms); }
+                                finally { m_mut.ReleaseMutex(); }
+                            }
                         }
-                    }
-                    //Construct update recordset
-                    if (UpdateTable.Rows.Count > 0)
-                    {
-                        rs = ExportAdoRecordset.Create(UpdateTable, DataRowVersion.Current, "");
+                        //Construct update recordset
+                        if (UpdateTable.Rows.Count > 0)
+                        {
+                            rs = ExportAdoRecordset.Create(UpdateTable, DataRowVersion.Current, "");
 
-                        if (rs != null)
-                        {
-                            // RecsAffected is passed by value, so it stays 0 whatever the call
-                            // reports.
-                            Parms = new object[] { 1, RecsAffected, rs };
-                            m_mut.WaitOne();
-                            tDBObject.InvokeMember("UpdateRecords",BindingFlags.InvokeMethod,null,DBObject,Parms);
-                            m_mut.ReleaseMutex();
+                            if (rs != null)
+                            {
+                                // RecsAffected is passed by value, so it stays 0 whatever the call
+                                // reports.
+                                Parms = new object[] { 1, RecsAffected, rs };
+                                m_mut.WaitOne();
+                                try { tDBObject.InvokeMember("UpdateRecords",BindingFlags.InvokeMethod,null,DBObject,Parms); }
+                                finally { m_mut.ReleaseMutex(); }
+                            }
                         }
+                        // Called only after every write returned; if one throws, the changes stay
+                        // pending. The COM object is released either way.
+                        this.Tables[TableName].AcceptChanges();
                     }
-                    // Called only after every write returned; if one throws, the changes stay
-                    // pending and the COM object is not released.
-                    this.Tables[TableName].AcceptChanges();
-                    if (System.Runtime.InteropServices.Marshal.IsComObject(DBObject))
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(DBObject);
+                    finally
+                    {
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(DBObject))
+                            System.Runtime.InteropServices.Marshal.ReleaseComObject(DBObject);
+                    }
 				}
 			}
             return (Result);
@@ -842,9 +856,25 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
         }
 
         // Datset events
+        private void DataRowset_ColumnChanging(object sender, DataColumnChangeEventArgs e)
+        {
+            m_previousValue = e.Row[e.Column];
+        }
+        /// <summary>
+        /// The row already holds the new value here, so a refused edit is undone by putting the
+        /// previous value back, with the checks suppressed meanwhile.
+        /// </summary>
+        private void RestoreValue(DataColumnChangeEventArgs e, object PreviousValue)
+        {
+            DataRowsetModes mode = m_mode;
+            m_mode = DataRowsetModes.Suppress;
+            try { e.Row[e.Column] = PreviousValue; }
+            finally { m_mode = mode; }
+        }
         private void DataRowset_ColumnChanged(object sender, DataColumnChangeEventArgs e)
         {
             DataTable sendingTable = (DataTable) sender;
+            object previousValue = m_previousValue;
             ValidationErrors ValErrors = new ValidationErrors();
 
             MetaDataSummary ValMetaDataRow = new MetaDataSummary();
@@ -866,7 +896,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
                 if (m_mode == DataRowsetModes.View) 
                 {
                     // Puts back the stored value so the edit has no effect in view mode.
-                    e.ProposedValue = e.Row[e.Column];
+                    RestoreValue(e, previousValue);
                     if (m_ValidationError != null)
                         m_ValidationError(this, new ValidationErrors (this.DataSetName + " DataRowset is in view-only mode.", e.Column.ColumnName, ValidationResults.Failure));
                 }
@@ -890,7 +920,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
 						
                         if (ValErrors.Result == ValidationResults.Failure) 
                         {
-                            e.ProposedValue = e.Row[e.Column];
+                            RestoreValue(e, previousValue);
                             return;
                         }
                         else if (ValErrors.Result == ValidationResults.Information)
@@ -929,7 +959,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
                                     m_ValidationError(this, ValErrors);
                                 if (ValErrors.Result == ValidationResults.Failure) 
                                 {
-                                    e.ProposedValue = e.Row[e.Column];
+                                    RestoreValue(e, previousValue);
                                     return;
                                 }
                                 else if (ValErrors.Result == ValidationResults.Information)
@@ -971,7 +1001,7 @@ namespace	TALVEREL.API.BusinessRulesLedger.UIData
                                     m_ValidationError(this, ValErrors);
                                     if (ValErrors.Result == ValidationResults.Failure) 
                                     {
-                                        e.ProposedValue = e.Row[e.Column];
+                                        RestoreValue(e, previousValue);
                                         return;
                                     }
                                     else if (ValErrors.Result == ValidationResults.Information)

@@ -187,13 +187,18 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				// Dont broadcast changes.
 				mode = dsLedgerItems.Mode;
 				// Broadcasting is turned off while the row is overwritten, and the previous mode
-				// is restored afterwards. If the copy throws, the mode stays at Suppress.
+				// is restored afterwards, even if the copy throws.
 				dsLedgerItems.Mode = DataRowsetModes.Suppress;
 
-				CopyLedgerChargeToLedgerItemsRow(charge[0], objLedgerItemsRow, true);
-
-				// Restore broadcast changes.
-				dsLedgerItems.Mode = mode;
+				try
+				{
+					CopyLedgerChargeToLedgerItemsRow(charge[0], objLedgerItemsRow, true);
+				}
+				finally
+				{
+					// Restore broadcast changes.
+					dsLedgerItems.Mode = mode;
+				}
 			}
 			else
 			{
@@ -312,7 +317,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			objLedgerItemsRow.PlaceOfService = new string(LedgerCharge.Place_Of_Service).Trim(Common.TrimChars);  
 			objLedgerItemsRow.PostDate = new string(LedgerCharge.D_Posting).Trim(Common.TrimChars);  
 			objLedgerItemsRow.Practice = new string(LedgerCharge.Practice).Trim(Common.TrimChars);  
-			objLedgerItemsRow.ProcIns = new string(LedgerCharge.Proc_Desc).Trim(Common.TrimChars);  
+			objLedgerItemsRow.ProcIns = new string(LedgerCharge.ProcIns).Trim(Common.TrimChars);  
 			objLedgerItemsRow.ProcPay = new string(LedgerCharge.ProcPayment).Trim(Common.TrimChars);  
 			objLedgerItemsRow.Provider = new string(LedgerCharge.Chrg_PVID).Trim(Common.TrimChars);  
 			objLedgerItemsRow.ProvSpecialty = new string(LedgerCharge.Prov_Specialty).Trim(Common.TrimChars);  
@@ -603,6 +608,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 								if(dsARBAHD.Count != 1)
 								{
+									dsARBAHD.Dispose();
 									throw new PPError("Unable to read ARBAHD record.", 1, "TALVEREL.API.BusinessRulesLedger.UIData.LedgerAPI",
 										"PostPayments", "");
 								}
@@ -627,6 +633,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 							// post stops before anything is sent to the ledger.
 							if(PayCodes.Count != 1)
 							{
+								PayCodes.Dispose();
 								throw new PPError("Unable to read ARPYCD record.", 1, "TALVEREL.API.BusinessRulesLedger.UIData.LedgerAPI",
 									"PostPayments", "");
 							}

@@ -343,12 +343,12 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 		}
 
 		/// <summary>
-		/// Rebuilds the dbTables table when any table or relation is removed, so the data set
-		/// always has one.
+		/// Rebuilds the dbTables table when a removal has taken it away, so the data set always
+		/// has one.
 		/// </summary>
 		private void SchemaChanged(object sender, System.ComponentModel.CollectionChangeEventArgs e) 
         {
-			if ((e.Action == System.ComponentModel.CollectionChangeAction.Remove)) 
+			if ((e.Action == System.ComponentModel.CollectionChangeAction.Remove) && this.Tables["dbTables"] == null) 
 			{                
                 this.InitClass();
 			}

@@ -804,7 +804,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			//Kickoff the validate logic for PatPort and InsPort.
 			if (Args.Column.ColumnName != "PatientPortion") 
 			{
-				Args.Row.SetColumnError(Args.Column, "");
+				Args.Row.SetColumnError("PatientPortion", "");
 				Caller.RaiseValidate("PatientPortion");
 			}
 
@@ -914,6 +914,11 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 			for (int i=intLoop; i <= intEnd; i++)
 			{
+				// Each slot starts its own amount and adjustment totals afresh.
+				dblAdjAmt = 0;
+				dblPatAdj = 0;
+				dblInsAdj = 0;
+
 				//Check for adjustment code.
 				if (objLedgerItem["Adjustment" + i.ToString()] != System.DBNull.Value)
 				{
@@ -1107,9 +1112,9 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				blnUpdate = true;
 			}
 
-			// Any single allowed letter passes. Because this uses IndexOf, an empty value matches
-			// every list, and multi-letter substrings like "PR" also pass.
-			if (strStatus.IndexOf(Args.ProposedValue.ToString()) != -1 || ((Args.ProposedValue.ToString().Length == 0 || Args.ProposedValue.ToString() == " ") && (blnUpdate != false)))
+			// Any single allowed letter passes. Because this uses IndexOf, multi-letter substrings
+			// like "PR" also pass; an empty value passes only where blanks are allowed.
+			if ((Args.ProposedValue.ToString().Length != 0 && strStatus.IndexOf(Args.ProposedValue.ToString()) != -1) || ((Args.ProposedValue.ToString().Length == 0 || Args.ProposedValue.ToString() == " ") && (blnUpdate != false)))
 			{
 				//Mark the charge as needing an update this time.
 				Args.Row["UpdateCharge"] = true;

@@ -114,8 +114,8 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 		/// <summary>
 		/// Builds the field list as the union of the current mode's fields and the edit mode's
-		/// fields, with current mode fields taking precedence for duplicate names. The table must
-		/// exist in both metadata sets, or GetChildRows is called on null.
+		/// fields, with current mode fields taking precedence for duplicate names. A table missing
+		/// from either metadata set adds no fields from it.
 		/// </summary>
 		public void GetMetaDataTableSummary(string TableName,
 			MetaData EditModeMetaData, MetaData ModeMetaData,
@@ -152,7 +152,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			//Add field rows from the MetaDataRow that belongs to the actual
 			//data table.
 
-			ChildRows = CurrentModeFieldMD.GetChildRows(ModeMetaData.Relations[0]);
+			ChildRows = CurrentModeFieldMD == null ? new DataRow[0] : CurrentModeFieldMD.GetChildRows(ModeMetaData.Relations[0]);
 			for (FieldLoop=0;FieldLoop<ChildRows.Length;FieldLoop++)
 			{
 				htFields.Add(ChildRows[FieldLoop]["Name"].ToString(),null);
@@ -162,7 +162,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			//Get the rest of a mode's, fields from the EditMode MetaDataRow
 			//that belongs to the actual table.
 
-			ChildRows=EditModeFieldMD.GetChildRows(EditModeMetaData.Relations[0]);
+			ChildRows = EditModeFieldMD == null ? new DataRow[0] : EditModeFieldMD.GetChildRows(EditModeMetaData.Relations[0]);
 			for (FieldLoop=0;FieldLoop<ChildRows.Length;FieldLoop++)
 				if (!htFields.ContainsKey(ChildRows[FieldLoop]["Name"].ToString()))
 				{
@@ -170,14 +170,12 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 					FieldCount++;
 				}
 
-			// Hashtable key order is not insertion order, so Fields may come out in any order. The
-			// do/while reads Current before checking MoveNext, so an empty field list would throw
-			// here.
+			// Hashtable key order is not insertion order, so Fields may come out in any order. An
+			// empty field list gives an empty Fields array.
 			myEnumerator = htFields.Keys.GetEnumerator();
-			myEnumerator.MoveNext();
 			stMetaDataTableSummary.Fields=new MetaDataSummary[FieldCount];
 			FieldLoop = 0;
-			do
+			while (myEnumerator.MoveNext())
 			{
 				stMetaDataSummary=new MetaDataSummary();
 
@@ -187,7 +185,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				stMetaDataTableSummary.Fields[FieldLoop]=stMetaDataSummary;
 
 				FieldLoop++;
-			} while (myEnumerator.MoveNext());
+			}
 		}
 
 		/// <summary>
