@@ -138,10 +138,10 @@ namespace TALVEREL.Tests
                 int status = 0;
                 rs.GetRecord(1, ref status, search);
                 rs.Tables["MRPA"].Rows[0]["Pat_Last_name"] = "Changed";
+                Assert.ThrowsAny<Exception>(() => rs.GetRecordsByKey(9, new object[] { 10 }, 1, ReadDirection.Forward));
 
                 Environment.SetEnvironmentVariable("TALVEREL_SERVER_DIR", Path.Combine(server.Dir, "gone"));
                 Assert.ThrowsAny<Exception>(() => new DataRowset("MRPA"));
-                Assert.ThrowsAny<Exception>(() => rs.GetRecordsByKey(1, new object[] { 10 }, 1, ReadDirection.Forward));
                 Assert.ThrowsAny<Exception>(() => rs.GetRecord(1, ref status, search));
                 Assert.ThrowsAny<Exception>(() => rs.GetNextRecord(1));
                 Assert.ThrowsAny<Exception>(() => rs.GetPrevRecord(1));
