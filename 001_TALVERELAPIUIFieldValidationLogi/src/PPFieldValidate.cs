@@ -79,10 +79,10 @@ namespace TALVEREL.API.UIFieldValidationLogic
 
             // Arguments are not escaped here, so a quote in a field name breaks the filter. The
             // first matching row wins, whatever its carrier scope.
-            DataRow[] sal = dtValidate.Select("Field = '" + strField + "' and Validation_Type = '" + strValidationType + "'");
+            DataRow[] rules = dtValidate.Select("Field = '" + strField + "' and Validation_Type = '" + strValidationType + "'");
 
-            if (sal.Length > 0)
-                return sal[0]["Required"].ToString().Trim();
+            if (rules.Length > 0)
+                return rules[0]["Required"].ToString().Trim();
             else
                 return "N";
         }
@@ -171,10 +171,10 @@ namespace TALVEREL.API.UIFieldValidationLogic
                 return "N";
 
             // Same lookup as IsRequired, but it reads the Required_Quickreg column.
-            DataRow[] sal = dtValidate.Select("Field = '" + strField + "' and Validation_Type = '" + strValidationType + "'");
+            DataRow[] rules = dtValidate.Select("Field = '" + strField + "' and Validation_Type = '" + strValidationType + "'");
 
-            if (sal.Length > 0)
-                return sal[0]["Required_Quickreg"].ToString().Trim();
+            if (rules.Length > 0)
+                return rules[0]["Required_Quickreg"].ToString().Trim();
             else
                 return "N";
         }

@@ -10,7 +10,7 @@ namespace TALVEREL.API.UIFieldValidationLogic.ValidationTypes
         /// </summary>
         public GuarantorValidationType(int patientId, int guarantorId, string accountId,
                                        string accountPlan, short accountPlanBillingOrder)
-            : base(Base.Constants.guarantorValidationType, ValidationTypeFieldToTableMaps.GuaratorRequiredFieldToTableMap,
+            : base(Base.Constants.guarantorValidationType, ValidationTypeFieldToTableMaps.GuarantorRequiredFieldToTableMap,
                     patientId, guarantorId, accountId, accountPlan, accountPlanBillingOrder)
         {
         }

@@ -64,7 +64,7 @@ namespace TALVEREL.API.UIFieldValidationLogic.ValidationTypes
 		/// <summary>
 		/// Readonly guarantor required fields to table fields lookup.
 		/// </summary>
-		public static System.Collections.Hashtable GuaratorRequiredFieldToTableMap
+		public static System.Collections.Hashtable GuarantorRequiredFieldToTableMap
 		{
 			get
 			{
