@@ -91,8 +91,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 						// existing account and make sure it is a valid claim for 
 						// for the account.
 						objDRSArcls = new DataRowset("ARCLMS");
-						object[] KeyValues = { sAcctID, iClaimID };
-						arrArClm = KeyValues;
+						arrArClm = new object[] { sAcctID, iClaimID };
 
 						// Stays false unless ARCLMS returns a row matching both account and claim,
 						// which leads to the "Invalid Claim ID" error below.

@@ -43,26 +43,18 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			tpError udtError = new tpError();
 			int lSeq = 0;
 
-			try
+			int lErrorCode = PPUtilities.MB_IncrementPPSQ(TableName,ref lSeq, ref udtError);
+			if (lErrorCode!=0 || lSeq==-99)
 			{
-				int lErrorCode = PPUtilities.MB_IncrementPPSQ(TableName,ref lSeq, ref udtError);
-				if (lErrorCode!=0 || lSeq==-99)
+				if (RecoverPPSQRecord(TableName,FieldName))
 				{
-					if (RecoverPPSQRecord(TableName,FieldName))
-					{
-						lErrorCode = PPUtilities.MB_IncrementPPSQ(TableName,ref lSeq, ref udtError);
-					}
-					if (lErrorCode!=0 || lSeq==-99)
-						throw new PPError("Unable to Increment PPSQ Record for table: " + TableName, 0, "TALVEREL.API.BusinessRulesLedger.UIData.Common", "IncrementPPSQ", "");
-					return lSeq;
+					lErrorCode = PPUtilities.MB_IncrementPPSQ(TableName,ref lSeq, ref udtError);
 				}
+				if (lErrorCode!=0 || lSeq==-99)
+					throw new PPError("Unable to Increment PPSQ Record for table: " + TableName, 0, "TALVEREL.API.BusinessRulesLedger.UIData.Common", "IncrementPPSQ", "");
 				return lSeq;
 			}
-			catch(System.Exception excep)
-			{
-				string stExcep = excep.Message;
-				throw;
-			}
+			return lSeq;
 		}
 		/// <summary>
 		/// Rebuilds the PPSQ sequence record for TableName from the table's last entry. Only ARLGGR
@@ -80,7 +72,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			Type type;
 			ADODB.Recordset odtResult;
 			object[] Arguments;
-			bool isNewRecord=false;
+			bool recordExists=false;
 			int response = 1;
 			int nextSeqNumber = 0;
 			
@@ -88,8 +80,8 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			{
 				switch (TableName) 
 				{
-					case "ARLGGR":	tableWAM=1110; break;
-					case "ARBAHD":  tableWAM=1111; break;
+					case "ARLGGR":	tableWAM=(int)Locks.fACTV_PPSQ_ARLGGR; break;
+					case "ARBAHD":  tableWAM=(int)Locks.fACTV_PPSQ_ARBAHD; break;
 					default:		return false;
 				}
 
@@ -99,11 +91,11 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				// An existing record is updated in place only when its Seq_Name matches the table
 				// name, ignoring case; otherwise a new record is added further down.
 				if (odtRS.RecordCount==1)
-					isNewRecord = odtRS.Fields["Seq_Name"].Value.ToString().ToUpper() == TableName.ToUpper();
+					recordExists = odtRS.Fields["Seq_Name"].Value.ToString().ToUpper() == TableName.ToUpper();
 				
-				if (isNewRecord)
+				if (recordExists)
 				{
-					response = TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Lock(tableWAM,"",0,0,2,ref udtError);
+					response = TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Lock(tableWAM,"",0,0,(int)LockMode.fMODE_EDIT,ref udtError);
 					// Locking is retried every LockWaitingTime. With MaxLockCalls at 5 this means
 					// one first call plus six retries, about 600 ms of waiting, before it throws.
 					if (response==1) 
@@ -112,7 +104,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 							if (lockCalls > MaxLockCalls) 
 								throw new PPError("Unable to lock PPSQ Record for table: " + TableName, 0, "TALVEREL.API.BusinessRulesLedger.UIData.Common", "RecoverPPSQRecord", "");
 							Thread.Sleep(LockWaitingTime);
-							response = TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Lock(tableWAM,"",0,0,2,ref udtError);
+							response = TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Lock(tableWAM,"",0,0,(int)LockMode.fMODE_EDIT,ref udtError);
 							lockCalls++;
 						} while (response==1);
 				}
@@ -136,7 +128,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				else
 					nextSeqNumber = 0;
 
-				if (isNewRecord)
+				if (recordExists)
 				{
 					odtRS.Fields["Seq_Value"].Value = nextSeqNumber;
 					odt.UpdateRecords(1,ref nextSeqNumber,ref odtRS);
@@ -153,7 +145,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			{
 				// Unlock runs only on the update path, which is the only path that took the lock,
 				// whether recovery returns or throws.
-				if (isNewRecord && response != 1)
+				if (recordExists && response != 1)
 					TALVEREL.Unmanaged.Prototypes.UwareDLL.MB_Unlock(tableWAM,"",0,0,0,ref udtError);
 
 				// Releases the PPSQ COM object whether recovery returns or throws.

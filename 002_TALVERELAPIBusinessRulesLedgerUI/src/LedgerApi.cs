@@ -65,8 +65,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				ListConstraint.FirstTimeChrg = 1;
 				ListConstraint.FirstTimePay = 1;
 				ListConstraint.FirstTimeNote = 1;
-				string Direction = "N";
-				ListConstraint.Direction = Direction[0];
+				ListConstraint.Direction = 'N';
 				// This matches the 500-element Charge array allocated above. Only the first
 				// NumReturnedChrgs entries are copied into the batch.
 				ListConstraint.MaxNumRecords = 500;
@@ -466,8 +465,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 						// "000010".
 						claimID = AcctClaimID.Substring(AcctClaimID.Length - 6);
 						AcctID = AcctClaimID.Substring(0, AcctClaimID.Length - 6);
-						Base36 claimID36 = new Base36(claimID);
-						ClaimID = (int)claimID36;
+						ClaimID = (int)(new Base36(claimID));
 					}
 					else
 					{
@@ -503,40 +501,40 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			// The lock calls are tried in a fixed order, and each later attempt first releases the
 			// ones taken before it. The result is that at most one of these locks is held when the
 			// method returns. ReleaseLocks covers the same six combinations.
-			if(UwareDLL.MB_Lock(0, AcctID, GTID, PTID, 2, ref pError) == 1) rcode = true;
-			if(!rcode && UwareDLL.MB_Lock(1, AcctID, GTID, PTID, 1, ref pError) == 1)
+			if(UwareDLL.MB_Lock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError) == 1) rcode = true;
+			if(!rcode && UwareDLL.MB_Lock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError) == 1)
 			{
-				UwareDLL.MB_Unlock(0, AcctID, GTID, PTID, 2, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
 				rcode = true;
 			}
-			if(!rcode && UwareDLL.MB_Lock(1, AcctID, GTID, PTID, 2, ref pError) == 1)
+			if(!rcode && UwareDLL.MB_Lock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError) == 1)
 			{
-				UwareDLL.MB_Unlock(0, AcctID, GTID, PTID, 2, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 1, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
 				rcode = true;
 			}
-			if(!rcode && UwareDLL.MB_Lock(2, AcctID, GTID, PTID, 1, ref pError) == 1)
+			if(!rcode && UwareDLL.MB_Lock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError) == 1)
 			{
-				UwareDLL.MB_Unlock(0, AcctID, GTID, PTID, 2, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 1, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 2, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
 				rcode = true;
 			}
-			if(!rcode && UwareDLL.MB_Lock(2, AcctID, GTID, PTID, 2, ref pError) == 1)
+			if(!rcode && UwareDLL.MB_Lock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError) == 1)
 			{
-				UwareDLL.MB_Unlock(0, AcctID, GTID, PTID, 2, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 1, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 2, ref pError);
-				UwareDLL.MB_Unlock(2, AcctID, GTID, PTID, 1, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
 				rcode = true;
 			}
-			if(!rcode && UwareDLL.MB_Lock(4, AcctID, GTID, PTID, 2, ref pError) == 1)
+			if(!rcode && UwareDLL.MB_Lock((int)Locks.fACTV_LEDGERNOTES, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError) == 1)
 			{
-				UwareDLL.MB_Unlock(0, AcctID, GTID, PTID, 2, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 1, ref pError);
-				UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 2, ref pError);
-				UwareDLL.MB_Unlock(2, AcctID, GTID, PTID, 1, ref pError);
-				UwareDLL.MB_Unlock(2, AcctID, GTID, PTID, 2, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
+				UwareDLL.MB_Unlock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
 				rcode = true;
 			}
 	
@@ -553,12 +551,12 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 		{
 			tvbPerror pError = new tvbPerror();
 
-			UwareDLL.MB_Unlock(0, AcctID, GTID, PTID, 2, ref pError);
-			UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 1, ref pError);
-			UwareDLL.MB_Unlock(1, AcctID, GTID, PTID, 2, ref pError);
-			UwareDLL.MB_Unlock(2, AcctID, GTID, PTID, 1, ref pError);
-			UwareDLL.MB_Unlock(2, AcctID, GTID, PTID, 2, ref pError);
-			UwareDLL.MB_Unlock(4, AcctID, GTID, PTID, 2, ref pError);
+			UwareDLL.MB_Unlock((int)Locks.fACTV_CHARGE, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+			UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
+			UwareDLL.MB_Unlock((int)Locks.fACTV_PAYMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+			UwareDLL.MB_Unlock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_NEW, ref pError);
+			UwareDLL.MB_Unlock((int)Locks.fACTV_ADJUSTMENT, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
+			UwareDLL.MB_Unlock((int)Locks.fACTV_LEDGERNOTES, AcctID, GTID, PTID, (int)LockMode.fMODE_EDIT, ref pError);
 		}
 
 		// This post the whole gourp of payments
@@ -602,8 +600,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 							{
 								DataRowset dsARBAHD = new DataRowset("ARBAHD");
 
-								object[] keys1 = {objPayAdjRow.Uid_Batch_Header};
-								keys = keys1;
+								keys = new object[] {objPayAdjRow.Uid_Batch_Header};
 								dsARBAHD.GetRecordsByKey(1, keys, 1, ReadDirection.Forward);
 
 								if(dsARBAHD.Count != 1)
@@ -626,8 +623,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 							// Account Row. PPBATCH will set the value of numberofcharges on the AccountRow from a query on number
 							// of payments and adjustments in the batch.
 							DataRowset PayCodes = new DataRowset("ARPYCD");
-							object[] keys2 = {objPayAdjRow.PaymentCode};
-							keys = keys2;
+							keys = new object[] {objPayAdjRow.PaymentCode};
 							PayCodes.GetRecordsByKey(2, keys, 1, ReadDirection.Forward);
 							// The payment code must match exactly one ARPYCD record, or the whole
 							// post stops before anything is sent to the ledger.
@@ -785,8 +781,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				if(!objPayAdjRow.IsUpdateChargeNull() && objPayAdjRow.UpdateCharge)
 				{
 					DataRowset ARCHRG = new DataRowset("ARCHRG");
-					object[] keys1 = { objPayAdjRow.AccountID.ToString(), objPayAdjRow.ReferenceNumber, "N", objPayAdjRow.ReferenceNumber_Seq };
-					keys = keys1;
+					keys = new object[] {objPayAdjRow.AccountID.ToString(), objPayAdjRow.ReferenceNumber, "N", objPayAdjRow.ReferenceNumber_Seq};
 					ARCHRG.GetRecordsByKey(1, keys, 1, ReadDirection.Forward);
 					if(ARCHRG.Count == 1)
 					{
@@ -848,8 +843,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 						if(bChangeStart || bTransactionLog)
 						{
 							DataRowset MRGB = new DataRowset("MRGB");
-							object[] keys2 = {objPayAdjRow.GuarantorID, objPayAdjRow.AccountID};
-							keys = keys2;
+							keys = new object[] {objPayAdjRow.GuarantorID, objPayAdjRow.AccountID};
 							MRGB.GetRecordsByKey(1, keys, 1, ReadDirection.Forward);
 							if(MRGB.Count == 1)
 							{
@@ -867,13 +861,13 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 								if(bChangeStart)
 								{
-									int intRtn = MBLedger.MB_Add_Update_Audit(1,MRGB["Acct_Type"].ToString(),1,ref OldCharge,
+									MBLedger.MB_Add_Update_Audit(1,MRGB["Acct_Type"].ToString(),1,ref OldCharge,
 										ref NewCharge,ref OldPayment,ref NewPayment,ref pError);
 								}
 								
 								if(bTransactionLog)
 								{
-									int intRtn = MBLedger.MB_Add_Update_Transaction(1,MRGB["Acct_Type"].ToString(),"",1,ref OldCharge,
+									MBLedger.MB_Add_Update_Transaction(1,MRGB["Acct_Type"].ToString(),"",1,ref OldCharge,
 										ref NewCharge,ref OldPayment,ref NewPayment,ref pError);
 								}
 							}
@@ -881,8 +875,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 						}
 
 						DataRowset ARCHEX =new DataRowset("ARCHEX");
-						object[] keys3 = {objPayAdjRow.AccountID, objPayAdjRow.ReferenceNumber, ARCHRG["Chrg_Type"].ToString(), objPayAdjRow.ReferenceNumber_Seq};
-						keys = keys3;
+						keys = new object[] {objPayAdjRow.AccountID, objPayAdjRow.ReferenceNumber, ARCHRG["Chrg_Type"].ToString(), objPayAdjRow.ReferenceNumber_Seq};
 						ARCHEX.GetRecordsByKey(1, keys, 1, ReadDirection.Forward);
 
 						if(ARCHEX.Count == 1)
@@ -960,16 +953,14 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 							{
 								string sAdjCode = objPayAdjRow["AdjustCode" + i].ToString();
 								DataRowset ARAJCD = new DataRowset("ARAJCD");
-								object[] keys1 = { sAdjCode };
-								keys = keys1;
+								keys = new object[] {sAdjCode};
 								ARAJCD.GetRecordsByKey(2, keys, 1, ReadDirection.Forward);
 								ARAJCD.MoveFirst();
 
 								if(sUidGroup.Length == 0 && objPayAdjRow.Uid_Batch_Header != int.MinValue)
 								{
 									DataRowset dsARBAHD = new DataRowset("ARBAHD");
-									object[] keys2 = { objPayAdjRow.Uid_Batch_Header };
-									keys = keys2;
+									keys = new object[] {objPayAdjRow.Uid_Batch_Header};
 									dsARBAHD.GetRecordsByKey(1, keys, 1, ReadDirection.Forward);
 
 									if(dsARBAHD.Count != 1)
@@ -1235,8 +1226,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			int ptid = PayAdjRow.PatientID;
 
 			DataRowset MRPA = new DataRowset("MRPA");
-			object[] keys1 = {ptid};
-			object[] keys = keys1;
+			object[] keys = {ptid};
 			MRPA.GetRecordsByKey(1, keys, 1, ReadDirection.Forward);
 			MRPA.MoveFirst();
 
@@ -1462,7 +1452,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 								// Any other method splits the payment in proportion to each row's
 								// share of the total owed. With 150 applied against rows owing 100
 								// and 200 (SlideAmt 300), the rows get 50.00 and 100.00.
-								double part = (double)(NewAmt / SlideAmt);
+								double part = NewAmt / SlideAmt;
 								double newApply = part * ApplyAmount;
 								// Rounding each share separately with "#.00" means the shares may
 								// not add back exactly to ApplyAmount.

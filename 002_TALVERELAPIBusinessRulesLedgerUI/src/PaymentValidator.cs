@@ -426,7 +426,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			int intSeq			= 0;
 			// The new detail sequence is one above the highest present, starting at 1 when the
 			// table is empty. Sequences 5 and 7 give 8.
-			for(int x = 0; x < (int) oTable.Rows.Count; x++)
+			for(int x = 0; x < oTable.Rows.Count; x++)
 			{
 			  if((int)oTable.Rows[x]["Detail_Sequence"] > intSeq)
 			    intSeq = (int)oTable.Rows[x]["Detail_Sequence"];
@@ -435,7 +435,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 			DataRow drNew	= oTable.NewRow();
 			drNew["Uid_Batch_Header"]	= Args.Row["Uid_Batch_Header"];
-			drNew["Detail_Sequence"]	= Convert.ToInt32(intSeq);
+			drNew["Detail_Sequence"]	= intSeq;
 			drNew["N_Chrg"]				= Args.Row["ReferenceNumber"];
 			drNew["N_Chrg_Seq"]			= Convert.ToInt32(Args.Row["ReferenceNumber_Seq"]);
 			// The current operator ID is stored on each detail row so that every field change
@@ -468,7 +468,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			// details, which start at 1.
 			int intSeq			= 1;
 			DataTable oTable	= Caller.Tables["ARBADT"];
-			for(int x = 0; x < (int) oTable.Rows.Count; x++)
+			for(int x = 0; x < oTable.Rows.Count; x++)
 			{
 			  if((int)oTable.Rows[x]["Detail_Sequence"] < intSeq)
 			    intSeq = (int)oTable.Rows[x]["Detail_Sequence"];
@@ -477,7 +477,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 			DataRow drNew	= oTable.NewRow();
 			drNew["Uid_Batch_Header"]	= Args.Row["Uid_Batch_Header"];
-			drNew["Detail_Sequence"]	= Convert.ToInt32(intSeq);
+			drNew["Detail_Sequence"]	= intSeq;
 			drNew["N_Chrg"]				= Args.Row["ReferenceNumber"];
 			drNew["N_Chrg_Seq"]			= Convert.ToInt32(Args.Row["ReferenceNumber_Seq"]);
 			drNew["OPID"]				= ((_Operator)((_IApplication)Caller.AppObject).CurrentOperator).OperatorID;
@@ -612,12 +612,6 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				double dblInsAdj = 0;		
 				double dblInsPaid = 0;		
 					
-				// These reads are repeated below. Only the later assignments count.
-				if (!objLedgerItem.IsInsPaidNull() && StringContents.IsNumeric(objLedgerItem.InsPaid))
-					dblInsPaid = double.Parse(objLedgerItem.InsPaid);
-				if (!objLedgerItem.IsInsAdjNull() && StringContents.IsNumeric(objLedgerItem.InsAdj))
-					dblInsAdj = double.Parse(objLedgerItem.InsAdj);
-
 				//Get the charge amount.			
 				if (!objLedgerItem.IsChargeAmountNull() && StringContents.IsNumeric(objLedgerItem.ChargeAmount))
 					dblChargeAmount = double.Parse(objLedgerItem.ChargeAmount);
@@ -931,7 +925,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 					}
 
 					//Don't validate against charge if it is not even a credit.
-					if (objLedgerItem["AdjustType" + i.ToString()].ToString() == "C" && objLedgerItem.ReferenceNumber != 0)
+					if (objLedgerItem["AdjustType" + i.ToString()].ToString() == CREDIT && objLedgerItem.ReferenceNumber != 0)
 					{
 						//Get the number.
 						if (StringContents.IsNumeric(objLedgerItem["Adjustment" + i.ToString()].ToString()))

@@ -71,8 +71,6 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				for(int i=0;i<Caller.Tables[TableName].Rows.Count;i++)
 				{
 					drw=Caller.Tables[TableName].Rows[i];
-					// MsgText is not read anywhere below.
-					string MsgText = drw.RowState.ToString();
 					if (drw.RowState==DataRowState.Added ||
 						drw.RowState==DataRowState.Modified)
 					{
