@@ -93,9 +93,8 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 
 				return objRecordset;
 			}
-			catch(System.Exception e)
+			catch(System.Exception)
 			{
-				string sMsg = e.Message;
 				return null;
 			}
 		}

@@ -66,7 +66,7 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 				}
 			}
 
-			internal DataColumn DesctriptionColumn 
+			internal DataColumn DescriptionColumn 
 			{
 				get 
 				{
@@ -250,11 +250,11 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 			{
 				get 
 				{
-					return ((string)(this[this.table.DesctriptionColumn]));
+					return ((string)(this[this.table.DescriptionColumn]));
 				}
 				set 
 				{
-					this[this.table.DesctriptionColumn] = value;
+					this[this.table.DescriptionColumn] = value;
 				}
 			}
 
