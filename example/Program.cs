@@ -41,7 +41,7 @@ namespace TALVEREL.Example
             Environment.SetEnvironmentVariable("TALVEREL_SERVER_DIR", server);
             AddSampleRows();
 
-            // Part 001: registration field rules and what is missing for the patient.
+            // Registration field rules and what is missing for the patient.
             PPFieldValidate rules = new PPFieldValidate();
             Console.WriteLine("Field validation data loaded: " + rules.GetFieldValidationData());
             Console.WriteLine("Patient Zip required: " + rules.IsRequired("Patient", "Zip", "BC", " "));
@@ -50,7 +50,7 @@ namespace TALVEREL.Example
             new PPFieldValidateAgainstDatabase(7, 9, "ACCT1", "BLUE PLAN", 1).GetMissingRequiredFieldCount(ref patient, ref guarantor, ref plan);
             Console.WriteLine("Missing required fields: patient " + patient + ", guarantor " + guarantor + ", account plan " + plan);
 
-            // Part 002: a batch opened as the ledger UI opens it.
+            // Ledger: a batch opened as the ledger UI opens it.
             DataRowset batch = new DataRowset("ARBAHD");
             batch.AppObject = new Practice();
             batch.Mode = DataRowsetModes.New;

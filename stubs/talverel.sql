@@ -2,7 +2,7 @@
 -- stand-in opens it. Declared types give the .NET types the code casts to: INT is Int32,
 -- SMALLINT Int16, VARCHAR String.
 
--- Field validation rules (part 001).
+-- Field validation rules (TALVEREL.API.UIFieldValidationLogic).
 CREATE TABLE IF NOT EXISTS PPFV (Field VARCHAR, Validation_Type VARCHAR, Carrier_ID VARCHAR, Carrier_Group VARCHAR,
     Required VARCHAR, Required_Quickreg VARCHAR, Format_Required VARCHAR, Format VARCHAR);
 
@@ -17,7 +17,7 @@ CREATE TABLE IF NOT EXISTS MRIN (Acct_ID VARCHAR, Acct_Plan VARCHAR, D_Ins_Birth
 CREATE TABLE IF NOT EXISTS MRPT (PTID INT, Acct_ID VARCHAR, Bill_Order SMALLINT, Acct_Plan VARCHAR,
     Carrier_ID VARCHAR, Plan_ID VARCHAR, Pat_Copay VARCHAR, Pat_OverRide_InsID VARCHAR);
 
--- Ledger tables behind the data passages (part 002).
+-- Ledger tables behind the data passages (TALVEREL.API.BusinessRulesLedger.UIData).
 CREATE TABLE IF NOT EXISTS MRAT (Acct_ID VARCHAR);
 CREATE TABLE IF NOT EXISTS MRGB (GTID INT, Acct_ID VARCHAR, Acct_Type VARCHAR, Income VARCHAR, Guar_FamilySize SMALLINT);
 CREATE TABLE IF NOT EXISTS ARCLMS (Acct_ID VARCHAR, Claim_ID INT, PTID INT, Acct_Plan VARCHAR, Carrier_ID VARCHAR, Plan_ID VARCHAR);

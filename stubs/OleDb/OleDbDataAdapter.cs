@@ -1,6 +1,6 @@
 // Stand-in for System.Data.OleDb.OleDbDataAdapter's fill from an ADO recordset, which Mono does
-// not implement. Kept in stubs/ but compiled into part 002, where it takes precedence over
-// Mono's class of the same name.
+// not implement. Kept in stubs/ but compiled into TALVEREL.API.BusinessRulesLedger.UIData, where
+// it takes precedence over Mono's class of the same name.
 using System;
 using System.Collections.Generic;
 using System.Data;
