@@ -253,8 +253,8 @@ namespace TALVEREL.API.BusinessRulesLedger.UIData
 						strStatus = objLedgerItem["InsBilled" + intPayer.ToString()].ToString();
 
 						//Update the billing status.
-						if (strStatus != STMT_STAT_PAID)
-							objLedgerItem["InsBilled" + intPayer.ToString()] = STMT_STAT_PAID;
+						if (strStatus != INS_STAT_PAID)
+							objLedgerItem["InsBilled" + intPayer.ToString()] = INS_STAT_PAID;
 
 						//Set next payer to unbilled if it is hold.
 						if (intPayer != 4)
